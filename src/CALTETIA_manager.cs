@@ -176,7 +176,7 @@ public class CALTETIA_manager : MonoBehaviour
         TextMesh text=_tallypanel.transform.Find("Title").GetComponent<TextMesh>();
         _tallypanel.transform.Find("guesstitle").GetComponent<TextMesh>().text=StateMgr.instance._guesstitle;
         text.text = "";
-        if(StateMgr.instance.challenge.ChallengeType()==CHALLENGE_TYPE.TYPE_GUESS)
+        if(StateMgr.instance.challenge.ChallengeType()==CHALLENGE_TYPE.COUNTING)
         {
             yield return new WaitForSeconds(0.25f);
             text.text = "YOU GUESSED " + StateMgr.instance._player_guess;

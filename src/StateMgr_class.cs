@@ -107,7 +107,7 @@ public sealed class StateMgr {
 			mgr.GuessTime();
 			break;
 		case STATE.STATE_QUIZ_REVEAL:
-			if(challenge.ChallengeType()==CHALLENGE_TYPE.NUMBER){
+			if(challenge.ChallengeType()==CHALLENGE_TYPE.COUNTING){
 				mgr.camgui_guesser.Show(false);
 				mgr.camgui_tabler.Show(true);
 			}
@@ -176,7 +176,7 @@ public sealed class StateMgr {
 	/// again.
 	/// </summary>
 	public string resulttext(){
-		if(challenge.ChallengeType()==CHALLENGE_TYPE.NUMBER){
+		if(challenge.ChallengeType()==CHALLENGE_TYPE.COUNTING){
 			switch(Mathf.Abs(_quiz_answer-_player_guess)){
 			default:
 				quiz_outcome=-1;
