@@ -34,6 +34,9 @@ public sealed class Play : IDisposable
         return log.ToString().Substring(at);
     }
 
+    /// <summary>All that the Player printed so far.</summary>
+    public string All { get { return log.ToString(); } }
+
     public string Look(string prefix = "") { return Do("look " + prefix); }
     public string Panel() { Match m = Regex.Match(Look(), "^panel (.*)$", RegexOptions.Multiline); return m.Success ? m.Groups[1].Value.Trim() : ""; }
     public static int Lines(string text, string pattern) { return Regex.Matches(text, pattern, RegexOptions.Multiline).Count; }
