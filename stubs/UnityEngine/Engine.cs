@@ -177,9 +177,9 @@ namespace UnityEngine
             {
                 Component c = (Component)obj;
                 if (c is Transform) { Kill(c.go); return; }
-                c.destroyed = true;
                 c.go.components.Remove(c);
                 if (c is MonoBehaviour) behaviours.Remove((MonoBehaviour)c);
+                c.destroyed = true;
                 return;
             }
             foreach (Transform t in g.transform) Kill(t.gameObject);
