@@ -36,11 +36,11 @@ public static class Scenes
         return g;
     }
 
-    static T Box<T>(GameObject g, Vector3 size) where T : Collider
+    static BoxCollider Box(GameObject g, Vector3 size)
     {
         BoxCollider c = g.AddComponent<BoxCollider>();
         c.size = size;
-        return c as T;
+        return c;
     }
 
     static GameObject Effect(string name, bool loop = false)
@@ -77,7 +77,7 @@ public static class Scenes
     static CALTETIA_Element Item(string name, string type, string title, string id, Color color)
     {
         GameObject g = Quad(name, Vector3.zero, null, 0.8f, color);
-        Box<BoxCollider>(g, Vector3.one);
+        Box(g, Vector3.one);
         CALTETIA_Element e = g.AddComponent<CALTETIA_Element>();
         e.type = type; e.title = title; e.id = id;
         Engine.MakeAsset(g);
@@ -174,7 +174,7 @@ public static class Scenes
     static CALTETIA_Tree BuildTree()
     {
         GameObject g = Obj("Tree", new Vector3(0, 1, 0));
-        Box<BoxCollider>(g, new Vector3(6, 6, 0.2f));
+        Box(g, new Vector3(6, 6, 0.2f));
         g.AddComponent<AudioSource>();
         CALTETIA_Tree tree = g.AddComponent<CALTETIA_Tree>();
         GameObject light = Obj("Light", Vector3.zero);
@@ -247,7 +247,7 @@ public static class Scenes
         {
             GameObject b = Quad("GB" + i, new Vector3(-2.25f + 0.5f * i, 0, 0), g.transform, 0.4f);
             b.layer = 8;
-            Box<BoxCollider>(b, Vector3.one);
+            Box(b, Vector3.one);
             b.AddComponent<TextMesh>().text = i.ToString();
         }
         GameObject t = Obj("Tabler", Vector3.zero);
@@ -265,7 +265,7 @@ public static class Scenes
         g.AddComponent<Camera>().targetTexture = new RenderTexture(256, 256, 16);
         mgr.snapshot = g.AddComponent<CALTETIA_ItemSnap>();
         GameObject b = Obj("SnapBounds", new Vector3(0, -50, 0));
-        mgr.snapshot.thebounds = Box<BoxCollider>(b, new Vector3(2, 2, 2));
+        mgr.snapshot.thebounds = Box(b, new Vector3(2, 2, 2));
         mgr.snapshot.guessmat = Mat("guess_snapshot");
         Quad("SnapView", Vector3.zero, mgr._tallypanel.transform).GetComponent<Renderer>().sharedMaterial = mgr.snapshot.guessmat;
     }
@@ -280,14 +280,14 @@ public static class Scenes
         mgr.XList_end = new[] { Quad("Fireworks", new Vector3(-3, 5, 1)), Quad("Banner", new Vector3(3, 5, 1)) };
 
         GameObject gifts = Obj("Gifterator", new Vector3(0, -1.5f, -2));
-        Box<BoxCollider>(gifts, new Vector3(8, 0.5f, 2));
+        Box(gifts, new Vector3(8, 0.5f, 2));
         mgr.Gifter = gifts.AddComponent<Gifterator>();
         mgr.Gifter._list = new GameObject[3];
         Color[] giftColors = { Color.red, Color.green, Color.blue };
         for (int i = 0; i < 3; i++)
         {
             GameObject gift = Quad("Gift" + i, Vector3.zero, null, 0.25f, giftColors[i]);
-            Box<BoxCollider>(gift, Vector3.one);
+            Box(gift, Vector3.one);
             mgr.Gifter._list[i] = Engine.MakeAsset(gift);
         }
         mgr.Gifter.ph1 = Effect("GiftPoof");
@@ -355,7 +355,7 @@ public static class Scenes
         CALTETIA_TVChallenge tv = root.AddComponent<CALTETIA_TVChallenge>();
         GameObject frame = Quad("TV", new Vector3(0, 0, 0.8f), r);
         frame.transform.localScale = new Vector3(11, 6, 0.2f);
-        Box<BoxCollider>(frame, Vector3.one);
+        Box(frame, Vector3.one);
         tv.TV = frame.AddComponent<CALTETIA_Element>();
         tv.TV.type = "TV"; tv.TV.title = "TV GAME"; tv.TV.id = "900";
 
@@ -425,7 +425,7 @@ public static class Scenes
         GameObject b = Quad(name, Vector3.zero);
         b.transform.localScale = scale;
         b.layer = 8;
-        Box<BoxCollider>(b, Vector3.one);
+        Box(b, Vector3.one);
         b.AddComponent<GUI_BTN>();
         return Engine.MakeAsset(b);
     }
