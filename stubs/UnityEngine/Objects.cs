@@ -64,7 +64,6 @@ namespace UnityEngine
             active = value;
             if (value) Engine.AwakeTree(this);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -118,7 +117,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public void SendMessage(string method) { go.SendMessage(method); }
         public void BroadcastMessage(string method) { go.BroadcastMessage(method); }
-        public bool CompareTag(string t) { return go.tag == t; }
         // Copies the component's state onto a new one; engine components copy all of it.
         internal virtual Component CopyTo(GameObject target)
         {
@@ -133,7 +131,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
-        public bool isActiveAndEnabled { get { return enabled && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -144,7 +141,6 @@ namespace UnityEngine
         public void InvokeRepeating(string method, float time, float repeatRate) { Engine.AddInvoke(this, method, time, repeatRate); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string method) { Engine.CancelInvoke(this, method); }
-        public static void print(object message) { Debug.Log(message); }
 
         // A script copies its public and [SerializeField] fields; the rest start as the class sets them.
         internal override Component CopyTo(GameObject target)
@@ -184,7 +180,6 @@ namespace UnityEngine
                 localScale = new Vector3(s.x / ps.x, s.y / ps.y, s.z / ps.z);
             }
         }
-        public void SetParent(Transform p) { parent = p; }
         public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
         public Vector3 position
         {
@@ -196,9 +191,8 @@ namespace UnityEngine
             get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
             set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p)
         {

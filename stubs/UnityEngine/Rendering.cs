@@ -78,7 +78,6 @@ namespace UnityEngine
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
         public bool HasColor(string n) { return colors.ContainsKey(n); }
-        public bool HasFloat(string n) { return floats.ContainsKey(n); }
         public bool HasOffset(string n) { return offsets.ContainsKey(n); }
         public void SetColor(string n, Color c) { colors[n] = c; }
         public Color GetColor(string n) { Color c; return colors.TryGetValue(n, out c) ? c : Color.white; }

@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float time { get { return Engine.time; } }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        public static int frameCount { get { return Engine.frame; } }
     }
 
     public static class Debug
