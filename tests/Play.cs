@@ -75,18 +75,6 @@ public sealed class Play : IDisposable
 
     public void Click(Match button) { Do("click " + button.Groups[2] + " " + button.Groups[3]); }
 
-    /// <summary>Plays rounds, wrongly and quickly, until the manager picks the target.</summary>
-    public void PlayUntil(int target)
-    {
-        while (StartQuiz() != target)
-        {
-            if (S.challenge.ChallengeType() == CHALLENGE_TYPE.TV) { string screen; Click(TVButtons(out screen)[0]); Do("wait 8"); }
-            else { Guess(9); Do("wait 22"); }
-            Do("click EndTally");
-            Do("wait 1");
-        }
-    }
-
     /// <summary>Saves a game as an earlier run would have: scores by slot (null: not playing).</summary>
     public static void Saved(int turn, int tallied, int diff, params int?[] scores)
     {

@@ -115,7 +115,6 @@ namespace UnityEngine
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public void SendMessage(string method) { go.SendMessage(method); }
         public void BroadcastMessage(string method) { go.BroadcastMessage(method); }
         // Copies the component's state onto a new one; engine components copy all of it.
         internal virtual Component CopyTo(GameObject target)
