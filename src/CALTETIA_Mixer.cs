@@ -35,16 +35,16 @@ public class CALTETIA_Mixer
             idxs[i] = idxs[next_idx];
             idxs[next_idx] = tmp;
         }
-        // Keeps numbags plus one of the shuffled indices; needs numbags below mixlist.Length.
-        idxs.RemoveRange(numbags, idxs.Count - 1 - numbags);
+        // Keeps numbags of the shuffled indices; needs numbags no more than mixlist.Length.
+        idxs.RemoveRange(numbags, idxs.Count - numbags);
 
         List<int> limits = new List<int>(idxs.Count);
         for (int i = 0; i < idxs.Count; ++i)
         {
             limits.Add(0);
         }
-        int remaining = num - 1;
-        // Picks exactly num items; if num exceeds kept kinds times hardlimit this never ends.
+        int remaining = System.Math.Min(num, idxs.Count * hardlimit) - 1;
+        // Picks num items, or fewer when num exceeds kept kinds times hardlimit.
         while (remaining>=0)
         {
             next_idx = Random.Range(0, idxs.Count);

@@ -41,12 +41,14 @@ public class CALTETIA_audio : MonoBehaviour
         CancelInvoke();
         StartCoroutine(SwitchClip(challenge_clips[idx]));
     }
-    private IEnumerator SwitchClip(AudioClip clip)
+    private IEnumerator SwitchClip(AudioClip clip, string follow = null)
     {
         // Waits for the fade-out to finish and stop the source before swapping the clip.
         yield return StartCoroutine(FadeOut());
         source.clip = clip;
         source.Play();
+        // The follow-up, if any, is timed from the clip's start.
+        if (follow != null) Invoke(follow, clip.length);
         float curvol=source.volume;
         float t=0.0f;
         while(t<1.0f)
@@ -63,10 +65,7 @@ public class CALTETIA_audio : MonoBehaviour
     {
         CancelInvoke();
         win_idx = 0;
-        StartCoroutine(SwitchClip(win_clips[0]));
-        // The timer starts now, but the clip only starts after the fade-out, so the next win clip
-        // may cut in before the first one ends.
-        Invoke("PlayNextWin", win_clips[win_idx].length);
+        StartCoroutine(SwitchClip(win_clips[0], "PlayNextWin"));
     }
     public void PlayNextWin()
     {

@@ -317,8 +317,10 @@ public class CALTETIA_manager : MonoBehaviour
     }
     public void Xmasize_Reset()
     {
-        // Stops pending win and tally coroutines before the scene is torn down.
+        // Stops pending win and tally coroutines and the tally's decoration call before the scene
+        // is torn down.
         StopAllCoroutines();
+        CancelInvoke();
         skybox.SetColor("_Tint", new Color(0.6039216f, 0.6039216f, 0.6039216f, 0.5f));
         skybox.SetFloat("_Exposure", 1.0f);
         ParticleSystem sn0 = GameObject.Find("XMAS_Snow").GetComponent<ParticleSystem>();

@@ -43,7 +43,7 @@ public class StaticFX : MonoBehaviour {
 		cnt=(cnt+1)%lineHz;
 		if(cnt==0){
 			// Cycles the band spacing through 1 to 10 after each full scroll.
-			lineHz=1+(lineHz+1)%10;
+			lineHz=1+lineHz%10;
 		}
 	}
 }

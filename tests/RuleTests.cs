@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -57,14 +58,18 @@ public class RuleTests
     {
         UnityEngine.Random.InitState(3);
         CALTETIA_Element[] bag = Bag(4);
-        for (int numbags = 0; numbags < 4; numbags++)
+        for (int numbags = 1; numbags <= 4; numbags++)
         {
-            int num = 8 * (numbags + 1);
+            int num = 8 * numbags;
             List<CALTETIA_Element> mix = CALTETIA_Mixer.Mix(bag, num, numbags);
             Assert.Equal(num, mix.Count);
-            Assert.Equal(numbags + 1, mix.Distinct().Count());
+            Assert.Equal(numbags, mix.Distinct().Count());
             Assert.All(mix.GroupBy(e => e), g => Assert.True(g.Count() <= CALTETIA_Mixer.hardlimit));
         }
+        // More than the kept kinds can give stops at the hard limit.
+        Task<List<CALTETIA_Element>> capped = Task.Run(() => CALTETIA_Mixer.Mix(bag, 20, 2));
+        Assert.True(capped.Wait(TimeSpan.FromSeconds(10)));
+        Assert.Equal(16, capped.Result.Count);
         Assert.Empty(CALTETIA_Mixer.Mix(bag, 0, 1));
         Assert.Empty(CALTETIA_Mixer.Mix(new CALTETIA_Element[0], 5, 1));
     }
