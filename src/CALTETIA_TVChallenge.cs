@@ -167,7 +167,7 @@ public class CALTETIA_TVChallenge : MonoBehaviour, IChallenge {
 				Debug.Log ("persona Y");
 			}
 			
-			GameObject obj2=(GameObject)Instantiate(obj,persona_non.transform.position+new Vector3(3,0,0),Quaternion.identity);
+			GameObject obj2=Instantiate(obj,persona_non.transform.position+new Vector3(3,0,0),Quaternion.identity);
 			obj2.transform.localScale=obj2.transform.localScale*.75f;
 			obj2.tag="guesspick";
 			answer=obj2.AddComponent<CALTETIA_Element>();
@@ -196,7 +196,7 @@ public class CALTETIA_TVChallenge : MonoBehaviour, IChallenge {
 				// This index assumes answerpos is a person index; it is only set that way for the
 				// hat and nose types.
 				Vector3 pos=new Vector3(people[answerpos].transform.position.x,obj2.transform.position.y,obj2.transform.position.z);
-				GameObject test=(GameObject)Instantiate(obj2,pos,Quaternion.identity);
+				GameObject test=Instantiate(obj2,pos,Quaternion.identity);
 				test.tag="guesspick";
 
 				answer=test.AddComponent<CALTETIA_Element>();
@@ -210,7 +210,7 @@ public class CALTETIA_TVChallenge : MonoBehaviour, IChallenge {
 					int lucky=Random.Range(0,people.Length);
 					if(!poslist[lucky]){
 						Vector3 pos=new Vector3(people[lucky].transform.position.x,obj2.transform.position.y,obj2.transform.position.z);
-						GameObject test=(GameObject)Instantiate(obj2,pos,Quaternion.identity);
+						GameObject test=Instantiate(obj2,pos,Quaternion.identity);
 						test.tag="guessprop";
 						poslist[lucky]=true;
 					}

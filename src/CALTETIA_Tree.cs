@@ -59,7 +59,7 @@ public class CALTETIA_Tree : MonoBehaviour {
 	public void LightUpStar() {
 
 		// One-shot burst at the star, tinted yellow rather than a player colour.
-		GameObject go = (GameObject) Instantiate(ph1, star.transform.position, Quaternion.identity);
+		GameObject go = Instantiate(ph1, star.transform.position, Quaternion.identity);
 		go.GetComponent<ParticleSystem>().startColor = Color.yellow;
 	}
 
@@ -89,7 +89,7 @@ public class CALTETIA_Tree : MonoBehaviour {
 
 				if (effect == true) {
 			
-					GameObject go = (GameObject)Instantiate(on_off == true?ph1:ph2, l.transform.position, Quaternion.identity);
+					GameObject go = Instantiate(on_off == true?ph1:ph2, l.transform.position, Quaternion.identity);
 					go.GetComponent<ParticleSystem>().startColor = _colors[plyr];
 
 					if (on_off == true) {
@@ -173,7 +173,7 @@ public class CALTETIA_Tree : MonoBehaviour {
 
 			if (playericons == true) {
 
-				GameObject pl1 = (GameObject)Instantiate (Player_Icon, pos2 + new Vector3 (0, -0.5f, -1), Quaternion.identity);
+				GameObject pl1 = Instantiate (Player_Icon, pos2 + new Vector3 (0, -0.5f, -1), Quaternion.identity);
 				pl1.name = "N" + p;
 				pl1.tag = "lights";
 				pl1.GetComponent<Renderer> ().material.SetTexture ("_MainTex", StateMgr.instance.mgr.playericons [StateMgr.instance.players [p].idx].texture);
@@ -186,7 +186,7 @@ public class CALTETIA_Tree : MonoBehaviour {
 				Vector3 pos3 = pos2 + (pos - pos2) * (c / 9f);
 				pos3.z = transform.position.z - 0.75f;
 
-				GameObject l0 = (GameObject)Instantiate (_lights, pos3, Quaternion.identity);
+				GameObject l0 = Instantiate (_lights, pos3, Quaternion.identity);
 				l0.transform.Rotate (Vector3.forward, Random.Range (-10f, 10f), Space.Self);
 
 				// Without icons the lights keep the prefab colour and state.
@@ -252,7 +252,7 @@ public class CALTETIA_Tree : MonoBehaviour {
 
 			if (playericons == true) {
 			
-				GameObject pl1 = (GameObject)Instantiate (Player_Icon, pos2 + new Vector3 (0, -0.5f, -1), Quaternion.identity);
+				GameObject pl1 = Instantiate (Player_Icon, pos2 + new Vector3 (0, -0.5f, -1), Quaternion.identity);
 				pl1.name = "N"+p;
 				pl1.tag = "lights";
 				pl1.GetComponent<Renderer> ().material.SetTexture ("_MainTex", StateMgr.instance.mgr.playericons [StateMgr.instance.players[p].idx].texture);
@@ -265,7 +265,7 @@ public class CALTETIA_Tree : MonoBehaviour {
 				Vector3 pos3 = pos2 + (pos -pos2) * (c / 9f);
 				pos3.z = transform.position.z - 0.75f;
 
-				GameObject l0 = (GameObject) Instantiate(_lights, pos3, Quaternion.identity);
+				GameObject l0 = Instantiate(_lights, pos3, Quaternion.identity);
 				l0.transform.Rotate (Vector3.forward, Random.Range(-10f,10f), Space.Self);
 
 				if (playericons == true) {
@@ -314,7 +314,7 @@ public class CALTETIA_Tree : MonoBehaviour {
 				// created again for every one of the ten rows.
 				if (playericons == true) {
 
-					GameObject pl1 = (GameObject)Instantiate (Player_Icon, pos2 + new Vector3 (0, -0.5f, -1), Quaternion.identity);
+					GameObject pl1 = Instantiate (Player_Icon, pos2 + new Vector3 (0, -0.5f, -1), Quaternion.identity);
 					pl1.name = "N" + p;
 					pl1.tag = "lights";
 					pl1.GetComponent<Renderer> ().material.SetTexture ("_MainTex", StateMgr.instance.mgr.playericons [StateMgr.instance.players [p].idx].texture);
@@ -325,7 +325,7 @@ public class CALTETIA_Tree : MonoBehaviour {
 				Vector3 pos3 = pos2 + (pos - pos2) * (c / 9f);
 				pos3.z = transform.position.z - 0.75f;
 
-				GameObject l0 = (GameObject)Instantiate (_lights, pos3, Quaternion.identity);
+				GameObject l0 = Instantiate (_lights, pos3, Quaternion.identity);
 				l0.transform.Rotate (Vector3.forward, Random.Range (-10f, 10f), Space.Self);
 				l0.transform.localScale = l0.transform.localScale * scalemulti;
 

@@ -149,7 +149,7 @@ public class Challenge1 : MonoBehaviour, IChallenge
             yield return new WaitForSeconds(0.7f);
             // Confetti
             if (ph2 != null) {
-                GameObject cc2 = (GameObject)Instantiate(ph2,
+                GameObject cc2 = Instantiate(ph2,
                         guessed[mov].transform.position + new Vector3(0, 0, 0.025f),
                         Quaternion.LookRotation(Vector3.up));
                 cc2.tag = "guessprop";
@@ -157,7 +157,7 @@ public class Challenge1 : MonoBehaviour, IChallenge
             // Ptr
             Vector3 bagloc = new Vector3(guessed[mov].transform.position.x, guessed[mov].transform.position.y,
                 guessed[mov].GetComponent<Collider>().bounds.min.z);
-            GameObject go = (GameObject)Instantiate(guesscounter.gameObject, bagloc + GuessPtrOffset, Quaternion.identity);
+            GameObject go = Instantiate(guesscounter.gameObject, bagloc + GuessPtrOffset, Quaternion.identity);
             go.transform.localScale = GuessPtrScale;
             go.tag = "guessprop";
             go.GetComponent<CALTETIA_GuessCounter>().Set(mov + 1);
@@ -211,7 +211,7 @@ public class Challenge1 : MonoBehaviour, IChallenge
 
     // Place item at a location
     void PlaceItem (Vector3 bagloc, CALTETIA_Element item) {
-        GameObject go = (GameObject)Instantiate(item.gameObject, bagloc, Quaternion.identity);
+        GameObject go = Instantiate(item.gameObject, bagloc, Quaternion.identity);
         // Parented to the challenge so placed items move with it.
         go.transform.parent = transform;
         // Matched by id, so any copy of the chosen element counts toward guessnum.

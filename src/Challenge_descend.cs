@@ -116,7 +116,7 @@ public class Challenge_descend : MonoBehaviour, IChallenge
             yield return new WaitForSeconds(0.7f);
             // Confetti
             if (ph2 != null) {
-                GameObject cc2 = (GameObject)Instantiate(ph2,
+                GameObject cc2 = Instantiate(ph2,
                         guessed[mov].transform.position + new Vector3(0, 0, 0.025f),
                         Quaternion.LookRotation(Vector3.up));
                 cc2.tag = "guessprop";
@@ -124,7 +124,7 @@ public class Challenge_descend : MonoBehaviour, IChallenge
             // Ptr
             Vector3 bagloc = new Vector3(guessed[mov].transform.position.x, guessed[mov].GetComponent<Collider>().bounds.max.y,
                 guessed[mov].GetComponent<Collider>().bounds.min.z);
-            GameObject go = (GameObject)Instantiate(guesscounter.gameObject, bagloc + GuessPtrOffset, Quaternion.identity);
+            GameObject go = Instantiate(guesscounter.gameObject, bagloc + GuessPtrOffset, Quaternion.identity);
             go.transform.localScale = GuessPtrScale;
             go.tag = "guessprop";
             go.GetComponent<CALTETIA_GuessCounter>().Set(mov + 1);
@@ -193,7 +193,7 @@ public class Challenge_descend : MonoBehaviour, IChallenge
 
     // Place item at a location
     GameObject PlaceItem(Vector3 bagloc, CALTETIA_Element item) {
-        GameObject go = (GameObject)Instantiate(item.gameObject, bagloc, Quaternion.identity);
+        GameObject go = Instantiate(item.gameObject, bagloc, Quaternion.identity);
         // Every placed item gets a Movers so StepPop and StepDispose can slide it.
         go.AddComponent<Movers>();
         // Matched by id rather than reference, so any copy of the chosen element counts.

@@ -27,7 +27,7 @@ public class GUI_SCR : MonoBehaviour
             case 1: go = GUIBTN; break;
             case 0: default: go = QUAD; break;
         }
-        GameObject guios = (GameObject)UnityEngine.Object.Instantiate(go, transform.position, Quaternion.identity);
+        GameObject guios = UnityEngine.Object.Instantiate(go, transform.position, Quaternion.identity);
         guios.transform.parent = transform;
         // Set after parenting, so the position is relative to this object.
         guios.transform.localPosition = localpos;
@@ -38,7 +38,7 @@ public class GUI_SCR : MonoBehaviour
         return guios;
     }
     public void Place(Vector3 localpos, string text, TextAnchor align) {
-        GameObject tp = (GameObject)UnityEngine.Object.Instantiate(textPlate, transform.position, Quaternion.identity);
+        GameObject tp = UnityEngine.Object.Instantiate(textPlate, transform.position, Quaternion.identity);
         tp.transform.parent = transform;
         tp.transform.localPosition = localpos;
         TextMesh tm = tp.GetComponent<TextMesh>();

@@ -29,11 +29,11 @@ public class Gifterator : MonoBehaviour
 	public void Drop() {
 		// Integer Range excludes the upper bound, so every entry can be chosen; _list must not be
 		// empty.
-		int idx = (int)UnityEngine.Random.Range(0,_list.Length);
+		int idx = UnityEngine.Random.Range(0,_list.Length);
         Vector3 point = CoordinatesInBoundsXZ(_list[idx].GetComponent<Collider>());
 
         if (ph1 != null) Instantiate(ph1, point, Quaternion.identity);
-        GameObject go = (GameObject) Instantiate(_list[idx], point, Quaternion.identity);
+        GameObject go = Instantiate(_list[idx], point, Quaternion.identity);
 
         // Size is doubled, tagged xdeco so Dispose finds it, and the Rigidbody lets physics move
         // it.

@@ -224,7 +224,7 @@ public sealed class StateMgr {
 		// Example: min 0, max 20, rows 4 gives delta 5; score 4 gives 2.5, truncated to 2, so the
 		// result is 8.
 		int delta=(max-min)/rows;
-		float fstage=((float)Current.score/(float)8)*delta;
+		float fstage=(Current.score/8f)*delta;
 		fstage=Mathf.Clamp(fstage,0f,4f);
 		return min+rows*((int)fstage);
 	}
@@ -234,7 +234,7 @@ public sealed class StateMgr {
 		float noStars;
 		foreach (CALTETIA_Player p in players){
 			// Seven or more points gives the full three stars.
-			noStars=Mathf.Clamp01((float)p.score/(float)7)*3;
+			noStars=Mathf.Clamp01(p.score/7f)*3;
 
 			stage=Mathf.Max(stage,(int)noStars);
 		}

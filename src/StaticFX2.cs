@@ -58,7 +58,7 @@ public class StaticFX2 : MonoBehaviour {
 			tex.Apply();
 			mat.mainTexture=tex;
 			line+=linespeed;
-			cnt=(1f-((float)line/(float)tex.height))*intensity;
+			cnt=(1f-((float)line/tex.height))*intensity;
 			yield return new WaitForSeconds(0.1f);
 		}while(line<tex.height);
 		
