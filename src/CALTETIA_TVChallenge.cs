@@ -69,7 +69,7 @@ public class CALTETIA_TVChallenge : MonoBehaviour, IChallenge {
 		BroadcastMessage("Set");
 		// Random.Range with int bounds excludes the upper bound, so all six guess types 0..5 can
 		// be drawn.
-		guesstype=(TV_GUESS_TYPE)Random.Range(0,6);
+		guesstype=(TV_GUESS_TYPE)Random.Range(0,(int)TV_GUESS_TYPE.Count);
 
 		Debug.Log("TV Guess Type = "+ guesstype.ToString());
 		
