@@ -70,13 +70,13 @@ public class CALTETIA_ItemSnap : MonoBehaviour
         guessmat.SetTexture("_MainTex", StateMgr.instance.guesstex);
         RenderTexture.active = null;
     }
-    public Rect BoundsToScreenRect(Camera MAv_cam, Bounds bounds)
+    public Rect BoundsToScreenRect(Camera cam, Bounds bounds)
     {
         // Get mesh origin and farthest extent (this works best with simple convex meshes)
-        Vector3 origin = MAv_cam.WorldToScreenPoint(new Vector3(bounds.min.x, bounds.max.y, 0f));
-        Vector3 extent = MAv_cam.WorldToScreenPoint(new Vector3(bounds.max.x, bounds.min.y, 0f));
+        Vector3 origin = cam.WorldToScreenPoint(new Vector3(bounds.min.x, bounds.max.y, 0f));
+        Vector3 extent = cam.WorldToScreenPoint(new Vector3(bounds.max.x, bounds.min.y, 0f));
         // Create rect in screen space and return - does not account for camera perspective
-        float screen_y = MAv_cam.pixelHeight - origin.y + 1.0f; // compensate for 1 pixel missing at top
+        float screen_y = cam.pixelHeight - origin.y + 1.0f; // compensate for 1 pixel missing at top
         if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.Android)
         {
             // These platforms use the lower screen point directly as the read origin.

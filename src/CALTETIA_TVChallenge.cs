@@ -196,10 +196,10 @@ public class CALTETIA_TVChallenge : MonoBehaviour, IChallenge {
 				// This index assumes answerpos is a person index; it is only set that way for the
 				// hat and nose types.
 				Vector3 pos=new Vector3(people[answerpos].transform.position.x,obj2.transform.position.y,obj2.transform.position.z);
-				GameObject test=Instantiate(obj2,pos,Quaternion.identity);
-				test.tag="guesspick";
+				GameObject placed=Instantiate(obj2,pos,Quaternion.identity);
+				placed.tag="guesspick";
 
-				answer=test.AddComponent<CALTETIA_Element>();
+				answer=placed.AddComponent<CALTETIA_Element>();
 				answer.id="1000"+(int)prop.myType;
 			}else{
 				// Each other prop tries 0 to 4 random people; a try on a taken position is
@@ -210,8 +210,8 @@ public class CALTETIA_TVChallenge : MonoBehaviour, IChallenge {
 					int lucky=Random.Range(0,people.Length);
 					if(!poslist[lucky]){
 						Vector3 pos=new Vector3(people[lucky].transform.position.x,obj2.transform.position.y,obj2.transform.position.z);
-						GameObject test=Instantiate(obj2,pos,Quaternion.identity);
-						test.tag="guessprop";
+						GameObject placed=Instantiate(obj2,pos,Quaternion.identity);
+						placed.tag="guessprop";
 						poslist[lucky]=true;
 					}
 				}

@@ -24,7 +24,7 @@ public class CALTETIA_TV_people : MonoBehaviour {
 			personas.Add (t);
 
 		// Spacing between figures across the bounding width minus a 1-unit margin on each side.
-		float ww = (bounding.GetComponent<Renderer> ().bounds.size.x - 2f) / (personas_total - 1);
+		float spacing = (bounding.GetComponent<Renderer> ().bounds.size.x - 2f) / (personas_total - 1);
 		int c = 0;
 		foreach (Transform tr in transform) {
 
@@ -38,8 +38,8 @@ public class CALTETIA_TV_people : MonoBehaviour {
 			personas.RemoveAt (t);
 
 			// Random horizontal jitter of up to half a spacing either way.
-			of.x = Random.Range (-ww * 0.5f, ww * 0.5f);
-			of.y = bounding.GetComponent<Renderer> ().bounds.min.x + 1f + ww * 2 * c * p1.transform.localScale.x;
+			of.x = Random.Range (-spacing * 0.5f, spacing * 0.5f);
+			of.y = bounding.GetComponent<Renderer> ().bounds.min.x + 1f + spacing * 2 * c * p1.transform.localScale.x;
 			++c;
 			tr.position = new Vector3 (of.y + of.x, tr.position.y, tr.position.z);
 

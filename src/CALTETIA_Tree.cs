@@ -229,13 +229,13 @@ public class CALTETIA_Tree : MonoBehaviour {
 
 	public void GradualInit(int num, bool icons, bool brilli) {
 
-		StartCoroutine (StepInit0 (num, icons, brilli));
+		StartCoroutine (StepInit (num, icons, brilli));
 	}
 
 	/// <summary>
 	/// Same layout as Init, but builds each column 0.5 s after the previous one.
 	/// </summary>
-	public IEnumerator StepInit0(int numplayers, bool playericons, bool brillantize) {
+	public IEnumerator StepInit(int numplayers, bool playericons, bool brillantize) {
 	
 		ScrapLights ();
 

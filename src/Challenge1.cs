@@ -149,10 +149,10 @@ public class Challenge1 : MonoBehaviour, IChallenge
             yield return new WaitForSeconds(0.7f);
             // Confetti
             if (ph2 != null) {
-                GameObject cc2 = Instantiate(ph2,
+                GameObject confetti = Instantiate(ph2,
                         guessed[mov].transform.position + new Vector3(0, 0, 0.025f),
                         Quaternion.LookRotation(Vector3.up));
-                cc2.tag = "guessprop";
+                confetti.tag = "guessprop";
             }
             // Ptr
             Vector3 bagloc = new Vector3(guessed[mov].transform.position.x, guessed[mov].transform.position.y,

@@ -27,15 +27,15 @@ public class GUI_SCR : MonoBehaviour
             case 1: go = GUIBTN; break;
             case 0: default: go = QUAD; break;
         }
-        GameObject guios = UnityEngine.Object.Instantiate(go, transform.position, Quaternion.identity);
-        guios.transform.parent = transform;
+        GameObject element = UnityEngine.Object.Instantiate(go, transform.position, Quaternion.identity);
+        element.transform.parent = transform;
         // Set after parenting, so the position is relative to this object.
-        guios.transform.localPosition = localpos;
-        if (mat != null) guios.GetComponent<Renderer>().material = mat;
+        element.transform.localPosition = localpos;
+        if (mat != null) element.GetComponent<Renderer>().material = mat;
         // Only buttons get a CODE, so GUIBTN and GUIBTN2 need a GUI_BTN component.
-        if (btntype > 0) guios.GetComponent<GUI_BTN>().CODE = btncode;
-        elements.Add(guios);
-        return guios;
+        if (btntype > 0) element.GetComponent<GUI_BTN>().CODE = btncode;
+        elements.Add(element);
+        return element;
     }
     public void Place(Vector3 localpos, string text, TextAnchor align) {
         GameObject tp = UnityEngine.Object.Instantiate(textPlate, transform.position, Quaternion.identity);

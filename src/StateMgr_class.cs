@@ -269,12 +269,12 @@ public sealed class StateMgr {
 
 	public void LoadRoster(){
 		players.Clear();
-		int idx;
+		int score;
 		for(int i=0;i<roster.Length;i++){
 			if(PlayerPrefs.HasKey("P"+i)){
-				idx=PlayerPrefs.GetInt("P"+i);
-				if(idx>=-1){
-					players.Add(new CALTETIA_Player(i,idx));
+				score=PlayerPrefs.GetInt("P"+i);
+				if(score>=-1){
+					players.Add(new CALTETIA_Player(i,score));
 				}
 			}
 		}
