@@ -23,11 +23,9 @@ public class StaticFX2 : MonoBehaviour {
 	}
 
 	public void PlayStatic(){
-		Color32 mycolor=baseColor;
-
 		pixels=tex.GetPixels32();
 		for(int i=0;i<pixels.Length;i++){
-			pixels[i]=mycolor;
+			pixels[i]=baseColor;
 		}
 		tex.SetPixels32(pixels);
 		tex.Apply();
